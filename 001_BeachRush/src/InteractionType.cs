@@ -1,0 +1,12 @@
+namespace BeachRush
+{
+    /// <summary>
+    /// Ways the player can act on a grid cell.
+    /// </summary>
+    public enum InteractionType
+    {
+        Scoop,
+        Hammer,
+        Tap
+    }
+}

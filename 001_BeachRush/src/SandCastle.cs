@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using LorbeRel.Entity;
+using LorbeRel.Grip;
+using LorbeRel.Util;
+
+namespace BeachRush
+{
+    /// <summary>
+    /// Castle with a moat that counts as filled once floods have arrived from as many directions as
+    /// the moat has open sides.
+    /// </summary>
+    public class SandCastle : SurfacedStructure, IFloodContainer
+    {
+        public event EventHandler MoatFilled;
+        public long MoatDirections { get; set; }
+
+        /// <summary>
+        /// All the floods that currently arrived
+        /// </summary>
+        public List<Flood> Floods { get; set; }
+
+        public event EventHandler OnFloodLeaves;
+        public event EventHandler OnFloodEnters;
+
+        public SandCastle()
+        {
+            floodsArrived = 0;
+            TypeString = BRStrings.SandCastle;
+            Width = 1;
+            Height = 1;
+            NeedsSurfaceBits = Surfaces.Sand.BitIndexToLong();
+            Floods = new List<Flood>();
+
+        }
+
+        private int floodsArrived;
+
+        /// <summary>
+        /// A flood is accepted only when it travels towards an open moat side, that is, the
+        /// opposite of its direction is a moat bit.
+        /// </summary>
+        public bool AddFlood(Flood f)
+        {
+            if (!MoatDirections.HasBitAtIndex((int)Directions.Opposite(f.Direction)))
+                return false;
+
+            f.OnDestroying += f_OnDestroying;
+            f.InMoat = true;
+            Floods.Add(f);
+            // floodsArrived is never lowered when a flood leaves, so MoatFilled fires at most
+            // once, when the count equals the bit count.
+            floodsArrived++;
+            if (IsMoatFilled() && MoatFilled != null)
+            {
+                MoatFilled(this, EventArgs.Empty);
+            }
+
+            if (OnFloodEnters != null)
+            {
+                OnFloodEnters(f, EventArgs.Empty);
+            }
+            return true;
+        }
+
+        void f_OnDestroying(object sender, EventArgs e)
+        {
+            Floods.Remove(sender as Flood);
+
+            if (OnFloodLeaves != null)
+            {
+                OnFloodLeaves(sender, EventArgs.Empty);
+            }
+        }
+
+        private bool IsMoatFilled()
+        {
+            return MoatDirections.NumberOfSetBits() == floodsArrived;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace LorbeRel.Progress
+{
+    /// <summary>
+    /// Raised with the entered state as sender.
+    /// </summary>
+    public delegate void StateEnteredHandler(object sender);
+}
