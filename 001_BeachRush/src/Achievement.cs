@@ -1,4 +1,3 @@
-using LorbeRel.Data;
 using LorbeRel.Merit;
 using LorbeRel.RewardSystem;
 using System;

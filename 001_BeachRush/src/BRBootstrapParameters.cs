@@ -1,8 +1,4 @@
-using LorbeRel.ConfigVariables;
-using LorbeRel.Data;
 using LorbeRel.Entity;
-using LorbeRel.Enums;
-using LorbeRel.Management;
 using LorbeRel.Progress;
 using LorbeRel.Root;
 using LorbeRel.World;

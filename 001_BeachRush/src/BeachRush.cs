@@ -1,8 +1,6 @@
 using BeachRush;
 using LorbeRel;
 using LorbeRel.Entity;
-using LorbeRel.Entity.Modifying;
-using LorbeRel.File;
 using LorbeRel.Grip;
 using LorbeRel.Industry;
 using LorbeRel.Path;

@@ -1,7 +1,6 @@
-using LorbeRel.Data;
+using LorbeRel;
 using LorbeRel.Entity;
 using LorbeRel.Industry;
-using LorbeRel.Management;
 using LorbeRel.Progress;
 using LorbeRel.Root;
 using LorbeRel.World;

@@ -1,14 +1,11 @@
 using System.Resources;
 using LorbeRel.Entity;
 using LorbeRel.Grip;
-using LorbeRel.GripAdapt;
 using LorbeRel.Industry;
 using LorbeRel.Merit;
 using LorbeRel.Progress;
 using LorbeRel.RewardSystem;
-using LorbeRel.Template;
 using LorbeRel.Util;
-using String = LorbeRel.Template.String;
 
 namespace BeachRush
 {

@@ -1,13 +1,8 @@
 using System;
 using LorbeRel.Entity;
 using LorbeRel.Grip;
-using LorbeRel.GripAdapt;
-using LorbeRel.GripVisualizer;
 using LorbeRel.Industry;
 using LorbeRel.Util;
-using RgGame;
-using UtilValuesTable = LorbeRel.Merit.UtilValuesTable;
-using UtilValuesTableFactory = LorbeRel.Merit.UtilValuesTableFactory;
 
 namespace BeachRush
 {
@@ -62,6 +57,24 @@ namespace BeachRush
 		}
 
 		public event MovedEventHandler Moved;
+
+		/// <summary>
+		/// A crab steps a whole cell at once, so it is always in position and its target is where
+		/// it stands.
+		/// </summary>
+		public bool InPosition { get; set; } = true;
+		public long Speed { get; set; }
+		public long DistanceTravelled { get; set; }
+
+		public Vector3D GetTarget()
+		{
+			return GetPosition();
+		}
+
+		public void SetTarget(Vector3D targetPosition)
+		{
+			SetPosition(targetPosition);
+		}
 
 		#endregion
 

@@ -10,6 +10,6 @@ namespace BeachRush
         int EnemiesRemoved { get; set; }
         int ItemsCollected { get; set; }
         bool IsFastForward { get; set; }
-        bool IsFlood { get; set; }
+        bool IsFlood { get; }
     }
 }

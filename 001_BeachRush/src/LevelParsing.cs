@@ -1,9 +1,7 @@
 using LorbeRel;
 using LorbeRel.Entity;
-using LorbeRel.Graphics;
 using LorbeRel.Grip;
 using LorbeRel.Logging;
-using LorbeRel.Management;
 using LorbeRel.Merit;
 using LorbeRel.Progress;
 using LorbeRel.RewardSystem;
@@ -245,7 +243,7 @@ namespace BeachRush
                     foreach (string itemCount in lineParts[3].Split(','))
                     {
                         RequiredValuesContainer reqFromMstpCount = new RequiredValuesContainer();
-                        reqFromMstpCount.AddRequirement(BRStrings.Stars, Value.Create(Convert.ToInt64(itemCount), Scope.Level),
+                        reqFromMstpCount.AddRequirement(BRStrings.Pearls, Value.Create(Convert.ToInt64(itemCount), Scope.Level),
                             RequiredExchange.None, RequiredOperator.Equals);
 
                         reqFromMstpCounts.Add(reqFromMstpCount);

@@ -36,7 +36,7 @@ namespace BeachRush
         /// Returns the pearls newly earned: all stars for a first result, otherwise only the rise
         /// above the stored stars, or 0.
         /// </summary>
-        public int AddStatistic(int levelId, int score, int stars, int difficulty)
+        public int AddStatistic(int levelId, int score, int stars, int difficulty = 0)
         {
         
 

@@ -4,7 +4,6 @@ using LorbeRel.Industry;
 using LorbeRel.Merit;
 using LorbeRel.Progress;
 using LorbeRel.RewardSystem;
-using LorbeRel.RgXml;
 
 namespace BeachRush
 {
@@ -135,6 +134,14 @@ namespace BeachRush
         public void AddToCollectibles(CollectibleTypes key, long value)
         {
             Values.AddValueAmount(key.ToString(), value);
+        }
+
+        /// <summary>
+        /// The value keys the shop, achievement and collectible reward systems depend on.
+        /// </summary>
+        public List<string> Dependencies
+        {
+            get { return ShopItems.Dependencies.Union(Achievements.Dependencies).Union(Collectibles.Dependencies).ToList(); }
         }
 
         public void Update(ValuesContainer values)

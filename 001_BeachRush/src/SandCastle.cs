@@ -29,7 +29,7 @@ namespace BeachRush
             TypeString = BRStrings.SandCastle;
             Width = 1;
             Height = 1;
-            NeedsSurfaceBits = Surfaces.Sand.BitIndexToLong();
+            NeedsSurfaceBits = Surfaces.Beach.BitIndexToLong();
             Floods = new List<Flood>();
 
         }

@@ -1,8 +1,6 @@
 using LorbeRel;
-using LorbeRel.Analythics;
 using LorbeRel.Industry;
 using LorbeRel.Merit;
-using LorbeRel.Misc;
 using LorbeRel.Progress;
 using LorbeRel.Time;
 using System.Collections.Generic;

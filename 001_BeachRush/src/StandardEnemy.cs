@@ -1,9 +1,6 @@
 using LorbeRel.Entity;
 using LorbeRel.Grip;
-using LorbeRel.GripAdapt;
-using LorbeRel.GripVisualizer;
 using LorbeRel.Util;
-using UtilValuesTable = LorbeRel.Merit.UtilValuesTable;
 
 namespace BeachRush
 {

@@ -1,11 +1,6 @@
 using LorbeRel;
-using LorbeRel.AdSystem.ViewSupply;
-using LorbeRel.Analythics;
-using LorbeRel.Audio;
 using LorbeRel.Industry;
-using LorbeRel.Input;
 using LorbeRel.Merit;
-using LorbeRel.Misc;
 using LorbeRel.Outpost;
 using LorbeRel.Progress;
 using System;

@@ -152,7 +152,7 @@ namespace LorbeRel.Entity
             double dist = GridPoint.Distance(fromPosition, target);
             long speed = UnitToMove.Speed;
             // Example: a speed of 100 with 0.5 seconds of ticks gives a move distance of 50.
-            double moveDistance = speed * GameTime.TicksToSeconds(time.Amount);
+            double moveDistance = (double)(speed * GameTime.TicksToSeconds(time.Amount));
 
             // The target is within reach: snap to it, charge only the ticks needed, and keep the
             // rest for the next segment.

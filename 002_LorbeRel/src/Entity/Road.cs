@@ -1,6 +1,6 @@
 using System.Linq;
 using LorbeRel.Grip;
-using LorbeRel.Grip.Directions;
+using static LorbeRel.Grip.Directions;
 using LorbeRel.Util;
 
 namespace LorbeRel.Entity

@@ -4,9 +4,9 @@ namespace LorbeRel.Merit
 {
     /// <summary>
     /// Global values are shared by reference between containers; Local ones are copied; Volatile
-    /// ones are removed by ClearVolatiles.
+    /// ones are removed by ClearVolatiles; Level and SceneLifetime values are copied, not shared.
     /// </summary>
-    public enum Scope { Local, Global, Volatile }
+    public enum Scope { Local, Global, Volatile, Level, SceneLifetime }
 
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using LorbeRel.Progress;
 using LorbeRel.Entity;
 using LorbeRel.Merit;
-using LorbeRel.Message;
 
 namespace LorbeRel.Outpost
 {

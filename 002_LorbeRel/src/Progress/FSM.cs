@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using LorbeRel.Industry;
 using System;
 using LorbeRel.Merit;
-using LorbeRel.Data;
-using LorbeRel.Merit.Interfaces;
 
 namespace LorbeRel.Progress
 {

@@ -34,7 +34,7 @@ namespace LorbeRel.Progress
         {
             var transitions = new TransitionTable();
             // The only transition leads from the entry state back to itself.
-            transitions.AddTransition(entryStateName, new ResolvingValues(entryStateName,null));
+            transitions.AddTransition(entryStateName, new ResolvingValues(entryStateName, null, null));
              return transitions;
         }
 

@@ -17,6 +17,7 @@ namespace LorbeRel.Progress
         event StateEnteredHandler StateEntered;
         event StateProgressedHandler StateProgressed;
         string Name { get; set; }
+        int Id { get; set; }
         ValuesContainer CurrentValues { get; set; }
         List<ResolvingValues> Resolves { get; set; }
 

@@ -20,6 +20,11 @@ namespace LorbeRel.Progress
         /// The name of this value container. Used to find state on reconnect.
         /// </summary>
         public string Name { get; set; }
+
+        /// <summary>
+        /// A number for this state, read by MovingEntity.CurrentStateNameOf.
+        /// </summary>
+        public int Id { get; set; }
         
         /// <summary>
         /// This state's resolving values.

@@ -3,9 +3,7 @@ using LorbeRel.Merit;
 using LorbeRel.Outpost;
 using System.Linq;
 using LorbeRel.Progress;
-using LorbeRel.Merit.Interfaces;
 using System;
-using LorbeRel.Data;
 
 namespace LorbeRel.RewardSystem
 {
@@ -171,11 +169,11 @@ namespace LorbeRel.RewardSystem
 			ResolvingValues toCollecting = (sender as State).GetResolvingValuesFor(this.CollectingStateName);
 			toCollecting.RequiredValues = DetermineRequirementsForNextLevel();
 
-			// The level must stay below MaxLevel to advance. No cap is added when MaxLevel is 0 or
-			// less.
+			// The level must stay below MaxLevel to advance; LessThan is inclusive, so the bound is
+			// MaxLevel - 1. No cap is added when MaxLevel is 0 or less.
 			if (this._Reward.MaxLevel > 0)
 			{
-				toCollecting.RequiredValues.AddRequirement(this._Reward.LevelString, Value.Create(this._Reward.MaxLevel, Scope.Local), RequiredExchange.Have, RequiredOperator.LessThan);
+				toCollecting.RequiredValues.AddRequirement(this._Reward.LevelString, Value.Create(this._Reward.MaxLevel - 1, Scope.Local), RequiredExchange.Have, RequiredOperator.LessThan);
 			}
 		}
 

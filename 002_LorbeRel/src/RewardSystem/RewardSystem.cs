@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LorbeRel.Merit;
-using LorbeRel.Merit.Interfaces;
 using LorbeRel.Progress;
 using LorbeRel.Util;
 using RewardFSM = LorbeRel.RewardSystem.RewardFSM;

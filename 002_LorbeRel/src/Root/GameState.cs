@@ -1,4 +1,3 @@
-using LorbeRel.Graph;
 using LorbeRel.Entity;
 using LorbeRel.Merit;
 using LorbeRel.Industry;
