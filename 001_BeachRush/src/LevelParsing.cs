@@ -329,8 +329,8 @@ namespace BeachRush
                 foreach (long cost in item.Costs)
                 {
                     RequiredValuesContainer value = new RequiredValuesContainer();
-                    value.AddRequirement("Stars", Value.Create(Convert.ToInt64(cost), Scope.Level),
-                        RequiredExchange.None, RequiredOperator.Equals);
+                    value.AddRequirement(BRStrings.Pearls, Value.Create(Convert.ToInt64(cost), Scope.Level),
+                        RequiredExchange.None, RequiredOperator.GreaterThan);
                     requiredFromStars.Add(value);
                 }
 
@@ -339,6 +339,9 @@ namespace BeachRush
                 {
                     earnedItems.Add(ValuesContainer.CreateFor(item.Name, Value.Create(reward, Scope.Level)));
                 }
+                // Collecting a tier's reward pays its cost.
+                for (int i = 0; i < item.Costs.Count; i++)
+                    earnedItems[i].AddNewValue(BRStrings.Pearls, Value.Create(-item.Costs[i], Scope.Level));
 
                 // The reward's last argument is the number of cost tiers, so each cost is one
                 // upgrade step.

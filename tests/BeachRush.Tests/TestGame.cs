@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using BeachRush;
+using LorbeRel.Industry;
 using LorbeRel.Merit;
 using LorbeRel.Time;
 using Xunit;
@@ -19,10 +20,11 @@ namespace BeachRush.Tests
     {
         public BRBootstrapParameters Parameters { get; private set; }
         public BeachRushGame Game { get; private set; }
-        public string SaveFile { get; private set; } = Path.Combine(Path.GetTempPath(), "beachrush-test-" + Guid.NewGuid() + ".json");
+        public string SaveFile { get; private set; }
 
-        public TestGame(string levels = null)
+        public TestGame(string levels = null, string saveFile = null)
         {
+            SaveFile = saveFile ?? Path.Combine(Path.GetTempPath(), "beachrush-test-" + Guid.NewGuid() + ".json");
             Flood.SecondsToFillDitch = 0.1;
             Ditch.BaseDestroyTimeSeconds = 0.2;
             ConsoleView.QuitRequested = false;
@@ -36,6 +38,28 @@ namespace BeachRush.Tests
         public BRGameState State
         {
             get { return BRGameState.Current; }
+        }
+
+        public IPlayer Player
+        {
+            get { return IocContainer.GetStatic<IPlayer>(); }
+        }
+
+        public ConsoleView View
+        {
+            get { return Game.GetViewMediator().CurrentView as ConsoleView; }
+        }
+
+        /// <summary>
+        /// Types a line on the current screen, then runs one frame, as Program does.
+        /// </summary>
+        public void Type(string line)
+        {
+            ConsoleView view = View;
+            view.Command = line;
+            view.Update();
+            GameTime.Tick();
+            Game.Update(new ValuesContainer());
         }
 
         /// <summary>

@@ -108,12 +108,10 @@ namespace BeachRush
         private void Buy(string name)
         {
             ShopItem item = Player.ShopItems[name] as ShopItem;
-            if (!CanBuy(item))
-            {
-                Console.WriteLine("You can't buy " + item.Title + " now.");
-                return;
-            }
+            long level = item.CurrentLevel;
             item.Collect();
+            if (item.CurrentLevel == level)
+                Console.WriteLine("You can't buy " + item.Title + " now.");
             ShowView();
         }
     }

@@ -136,8 +136,11 @@ namespace LorbeRel.Entity {
                 if (entity is IRangedEntity) {
                     var rangedEntity = (IRangedEntity)entity;
                     // Runs before the entity is moved between cells, so its own old cell is left
-                    // and new one entered with subscriptions already updated.
-                    this.HandleChangedRange(rangedEntity.IndicesInRange, entity.GetPositionGridPoint().GetOuterRangeGridIndices(rangedEntity.Range), rangedEntity);
+                    // and new one entered with subscriptions already updated. The new range is
+                    // stored for the next move or removal.
+                    var newRange = entity.GetPositionGridPoint().GetOuterRangeGridIndices(rangedEntity.Range).ToList();
+                    this.HandleChangedRange(rangedEntity.IndicesInRange, newRange, rangedEntity);
+                    rangedEntity.IndicesInRange = newRange;
                 }
 
                 RemoveFromIndex(from, entity);

@@ -1,5 +1,6 @@
 using System;
 using LorbeRel.Industry;
+using LorbeRel.Merit;
 
 namespace LorbeRel.Progress
 {
@@ -34,8 +35,18 @@ namespace LorbeRel.Progress
         {
             var transitions = new TransitionTable();
             // The only transition leads from the entry state back to itself.
-            transitions.AddTransition(entryStateName, new ResolvingValues(entryStateName, null, null));
+            transitions.AddTransition(entryStateName, new ResolvingValues(entryStateName, new RequiredValuesContainer(), new ValuesContainer()));
              return transitions;
+        }
+
+        /// <summary>
+        /// Progresses the state's values; the self-transition never fires, so the state is never
+        /// left or reset.
+        /// </summary>
+        public override void Update(ValuesContainer values)
+        {
+            this.CurrentState.Progress(values, false);
+            this.CurrentState.ClearVolatiles();
         }
 
         public IState State
