@@ -29,7 +29,7 @@ namespace BeachRush
             {
                 return new Dictionary<string, Action<string[]>>()
                 {
-                    { "ok", w => { Game.CloseTutorial(); ShowView(); } },
+                    { "ok", w => { Game.CloseTutorial(); Console.WriteLine("Tutorial closed, the countdown runs."); } },
                     { "place P U V", w => Place(int.Parse(w[1]), Index(w[2], w[3])) },
                     { "random P", w => { Game.TryNextAction(int.Parse(w[1])); ShowView(); } },
                     { "remove U V", w => Remove(Index(w[1], w[2])) },
@@ -69,7 +69,7 @@ namespace BeachRush
             if (Game.IsGameOver())
             {
                 Console.WriteLine(Game.HasWon() ? "You won!" : "Water spilled, you lost.");
-                Console.WriteLine(string.Format("Score {0}, stars {1}, pearls earned {2}. Type next.", score.TotalScore, Game.StarsThisGame, Game.StarsGained));
+                Console.WriteLine(string.Format("Score {0}, stars {1}, pearls earned {2}. Type next.", score.TotalScore, Game.StarsThisGame, Game.HasWon() ? Game.StarsGained : 0));
                 return;
             }
 
