@@ -25,7 +25,7 @@ namespace BeachRush
         {
             TransitionTable table = new TransitionTable();
             table.AddTransition(BRStrings.IdleState, Transition(BRStrings.DestroyingState, BRStrings.Destroy));
-            // The ditch adds its closing time when Destroying is entered.
+            // The ditch adds its closing time on Destroying's first progress.
             table.AddTransition(BRStrings.DestroyingState, Transition(BRStrings.DestroyedState));
             return table;
         }
