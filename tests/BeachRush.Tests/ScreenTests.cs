@@ -82,6 +82,16 @@ namespace BeachRush.Tests
                 BREntityTracer tracer = IocContainer.GetStatic<BREntityTracer>();
                 RoadProvider roads = IocContainer.GetStatic<RoadProvider>();
 
+                NextType unshown = test.State.NextTiles.Queue[3];
+                int dug = tracer.Entities.OfType<Ditch>().Count();
+                test.Type("place 3 2 2");
+                test.Type("random 3");
+                Assert.Same(unshown, test.State.NextTiles.Queue[3]);
+                Assert.Equal(dug, tracer.Entities.OfType<Ditch>().Count());
+                test.Player.Values.SetValue(BRStrings.VisibleNextItemsCount, 1);
+                test.Type("place 3 2 2");
+                Assert.NotNull(roads.GetRoad(2, 2));
+
                 test.Type("tap 4 3");
                 Assert.Equal(1, test.State.ItemsCollected);
                 Assert.Equal(1, test.Player.Values.GetValueAmount(CollectibleTypes.BlueScoop.ToString()));

@@ -15,12 +15,22 @@ namespace BeachRush
     /// </summary>
     public class GameView : ConsoleView
     {
+        private const string NoFit = "That piece doesn't go there.";
+
         private bool paused;
         private bool resultShown;
 
         private static BRGameState Game
         {
             get { return BRGameState.Current; }
+        }
+
+        /// <summary>
+        /// How many next pieces the screen shows; only these can be placed.
+        /// </summary>
+        private static int Visible
+        {
+            get { return 3 + (int)IocContainer.GetStatic<IPlayer>().Values.GetValueAmount(BRStrings.VisibleNextItemsCount); }
         }
 
         protected override Dictionary<string, Action<string[]>> Commands
@@ -31,7 +41,7 @@ namespace BeachRush
                 {
                     { "ok", w => { Game.CloseTutorial(); Console.WriteLine("Tutorial closed, the countdown runs."); } },
                     { "place P U V", w => Place(int.Parse(w[1]), Index(w[2], w[3])) },
-                    { "random P", w => { Game.TryNextAction(int.Parse(w[1])); ShowView(); } },
+                    { "random P", w => RandomPlace(int.Parse(w[1])) },
                     { "remove U V", w => Remove(Index(w[1], w[2])) },
                     { "tap U V", w => Tap(Index(w[1], w[2])) },
                     { "flood", w => { Game.ForceFlood(Game.TimeLeftTillFlood); ShowView(); } },
@@ -87,8 +97,7 @@ namespace BeachRush
                 score.TotalScore, score.TimeScore, score.CrossingScore, score.FastForwardScore, score.BonusDitchScore,
                 score.CrabsRemovedScore, score.ForceFloodBonus, score.ItemsCollectedScore));
             Console.WriteLine((Game.IsFastForward ? "fast forward " : "") + (paused ? "paused" : ""));
-            int visible = 3 + (int)IocContainer.GetStatic<IPlayer>().Values.GetValueAmount(BRStrings.VisibleNextItemsCount);
-            IEnumerable<string> nexts = Game.NextTiles.Queue.Take(visible).Select((n, i) => i + ":" + Describe(n));
+            IEnumerable<string> nexts = Game.NextTiles.Queue.Take(Visible).Select((n, i) => i + ":" + Describe(n));
             Console.WriteLine("Next: " + string.Join("  ", nexts));
         }
 
@@ -106,10 +115,19 @@ namespace BeachRush
         private void Place(int p, GridIndex index)
         {
             NextType next = Game.NextTiles.GetNext(p, false);
-            if (next.CheckAction(index) && next.TryAction(index))
+            if (p < Visible && next.CheckAction(index) && next.TryAction(index))
                 Game.NextTiles.GetNext(p, true);
             else
-                Console.WriteLine("That piece doesn't go there.");
+                Console.WriteLine(NoFit);
+            ShowView();
+        }
+
+        private void RandomPlace(int p)
+        {
+            if (p < Visible)
+                Game.TryNextAction(p);
+            else
+                Console.WriteLine(NoFit);
             ShowView();
         }
 
