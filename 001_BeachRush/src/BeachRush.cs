@@ -381,9 +381,8 @@ namespace BeachRush
 		}
 
 		/// <summary>
-		/// A value of -1 means the flood is forced right now, and the bonus is based on the time
-		/// that was still left. Any other value jumps PreFlood's Time to the full flood time, which
-		/// meets the PostFlood requirement.
+		/// A value of -1 bases the bonus on the time that was still left. Either way PreFlood's
+		/// Time jumps to the full flood time, which meets the PostFlood requirement.
 		/// </summary>
 		public void ForceFlood(long timeTillFlood = -1)
 		{
@@ -391,11 +390,8 @@ namespace BeachRush
             {
                 timeTillFlood = this.TimeLeftTillFlood;
             }
-            else
-            {
-                if (gameMachine.IsInState(BRStrings.PreFlood))
-                    gameMachine.CurrentState.CurrentValues.SetValue("Time", GameTime.SecondsToTicks(this.CurrentFloodTimeSeconds));
-            }
+            if (gameMachine.IsInState(BRStrings.PreFlood))
+                gameMachine.CurrentState.CurrentValues.SetValue("Time", GameTime.SecondsToTicks(this.CurrentFloodTimeSeconds));
  
             this.CurrentScore.SetForceFloodBonus(timeTillFlood, CurrentFloodTimeSeconds);
 		}

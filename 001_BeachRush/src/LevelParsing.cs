@@ -235,7 +235,7 @@ namespace BeachRush
                     Reward achievement = new Reward(name, levelFactors.ToList(), initVal, new List<ValuesContainer>(), 0);
                     rewardSystem.AddRewardFSM(true, RequiredExchange.SumAll, achievement);
                 }
-                else if (levelLines[lineIndex].StartsWith("S_"))  // e.g. "S_SHELL;1,2,3;1,2,4,6" for shell that is worth 1, 2 or 3 stars. 
+                else if (levelLines[lineIndex].StartsWith("S_"))  // e.g. "S_SHELL_1,2,3_1,2,4,6" for shell that is worth 1, 2 or 3 stars. 
                 {
                     string name = lineParts[1].ToLower();
 
@@ -255,8 +255,8 @@ namespace BeachRush
                         earnedMstpAmounts.Add(ValuesContainer.CreateFor(name, Value.Create(itemAmount, Scope.Level)));
                     }
 
-                    // This reward is built but never added to rewardSystem.
                     Reward achievement = new Reward(name, reqFromMstpCounts, earnedMstpAmounts, 0);
+                    rewardSystem.AddRewardFSM(true, RequiredExchange.SumAll, achievement);
                 }
             }
 

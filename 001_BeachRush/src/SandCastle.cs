@@ -34,7 +34,7 @@ namespace BeachRush
 
         }
 
-        private int floodsArrived;
+        private long floodsArrived;
 
         /// <summary>
         /// A flood is accepted only when it travels towards an open moat side, that is, the
@@ -48,10 +48,11 @@ namespace BeachRush
             f.OnDestroying += f_OnDestroying;
             f.InMoat = true;
             Floods.Add(f);
-            // floodsArrived is never lowered when a flood leaves, so MoatFilled fires at most
-            // once, when the count equals the bit count.
-            floodsArrived++;
-            if (IsMoatFilled() && MoatFilled != null)
+            // floodsArrived holds the open sides that water came through and is never lowered
+            // when a flood leaves, so MoatFilled fires once, when the last open side gets water.
+            long sidesBefore = floodsArrived;
+            floodsArrived |= Directions.Opposite(f.Direction).BitIndexToLong();
+            if (floodsArrived != sidesBefore && IsMoatFilled() && MoatFilled != null)
             {
                 MoatFilled(this, EventArgs.Empty);
             }
@@ -75,7 +76,7 @@ namespace BeachRush
 
         private bool IsMoatFilled()
         {
-            return MoatDirections.NumberOfSetBits() == floodsArrived;
+            return MoatDirections == floodsArrived;
         }
     }
 }

@@ -117,10 +117,23 @@ namespace BeachRush.Tests
                 Assert.True(builder.IsTileFree(new GridIndex(3, 2)));
                 Assert.NotNull(DitchAt(3, 1));
 
-                state.ForceFlood(state.TimeLeftTillFlood);
+                state.ForceFlood();
                 Assert.True(test.RunUntil(() => DitchAt(1, 3).IsFlooded));
                 Assert.False(builder.CheckRemoveDitch(new GridIndex(1, 3)));
             }
+        }
+
+        [Fact]
+        public void MoatIsFilledOnlyWhenEachOpenSideHasWater()
+        {
+            SandCastle castle = new SandCastle() { MoatDirections = 5 };
+            int filled = 0;
+            castle.MoatFilled += (sender, e) => filled++;
+
+            Assert.True(castle.AddFlood(new Flood()) && castle.AddFlood(new Flood()));
+            Assert.Equal(0, filled);
+            Assert.True(castle.AddFlood(new Flood() { DirectionVector = Directions.DirectionToNormalVector(Directions.Direction.North) }));
+            Assert.Equal(1, filled);
         }
 
         [Fact]

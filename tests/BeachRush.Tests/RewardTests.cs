@@ -1,4 +1,7 @@
+using System;
+using System.Linq;
 using BeachRush;
+using LorbeRel.Merit;
 using Xunit;
 
 namespace BeachRush.Tests
@@ -56,6 +59,15 @@ namespace BeachRush.Tests
                     Assert.Equal(50, Value(restarted, BRStrings.IncreaseDitchClosingSpeed));
                 }
             }
+        }
+
+        [Fact]
+        public void RewardSystemsTakeAchievementAndCollectibleLines()
+        {
+            string nl = Environment.NewLine;
+            string rewards = "Rewards" + nl + "REWARDSYSTEMS" + nl + "A_Dug_5" + nl + "S_Shell_1,2_1,2";
+
+            Assert.Equal(new[] { "dug", "shell" }, new LevelParsing().ParseRewardSystems(rewards, new ValuesContainer()).Keys.OrderBy(k => k));
         }
 
         [Fact]
