@@ -291,7 +291,10 @@ namespace BeachRush
             string[] levelLines = levelContent.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
             int lineIndex = 0;
             LevelMetaData metaData = new LevelMetaData();
-            GridParser.GetNextLineIndex(levelLines, GridParser.LEVEL, ref lineIndex, false);
+            // The search steps past its starting line, so a header on the first line is taken as
+            // it is.
+            if (!levelLines[0].StartsWith(GridParser.LEVEL))
+                GridParser.GetNextLineIndex(levelLines, GridParser.LEVEL, ref lineIndex, false);
 
             while (lineIndex < levelLines.Length)
             {

@@ -64,6 +64,18 @@ namespace BeachRush.Tests
         }
 
         [Fact]
+        public void ForcedTransitEntersAStateWithNoListedTransition()
+        {
+            FSM machine = new FSM(new[] { "A", "B", "C" }, "A") { TransitionTable = new TransitionTable() };
+            machine.TransitionTable.AddTransition("A", new ResolvingValues("B", new RequiredValuesContainer(), new ValuesContainer()));
+            machine.TransitionTable["A"][0].RequiredValues.AddRequirement("Gold", Value.Create(9), RequiredExchange.Have, RequiredOperator.GreaterThan);
+
+            machine.Transit("C");
+
+            Assert.True(machine.IsInState("C"));
+        }
+
+        [Fact]
         public void PropertiesProviderReadsJsonAndFallsBackToTheDefault()
         {
             PropertiesProvider properties = new PropertiesProvider();
@@ -76,13 +88,33 @@ namespace BeachRush.Tests
         [Fact]
         public void RoadPathGoesOnAndTurnsOnlyAtADeadEnd()
         {
-            SurfaceGrid grid = GridParser.ParseGridForLevel(1, string.Join(Environment.NewLine, "Roads", "LEVEL_1", "SIZE_3_1", "!---!"), GridParser.CreateTile);
+            SurfaceGrid grid = GridParser.ParseGridForLevel(1, string.Join(Environment.NewLine, "Roads", "LEVEL_1", "SIZE_5_1", "!--- -!"), GridParser.CreateTile);
             Line walker = new Line(new Vector3D(GridPoint.CreateCenteredPointFromCoordinates(1, 0)), new Vector3D(1, 0, 0));
             RoadPathProvider path = new RoadPathProvider(new RoadProvider(grid), walker);
 
             Assert.Equal(new GridIndex(2, 0), path.Next());
             walker.Position = new Vector3D(GridPoint.CreateCenteredPointFromCoordinates(2, 0));
             Assert.Equal(new GridIndex(1, 0), path.Next());
+            // Off the road, or on a road with no road next to it, there is no next point.
+            foreach (int u in new[] { 3, 4 })
+            {
+                walker.Position = new Vector3D(GridPoint.CreateCenteredPointFromCoordinates(u, 0));
+                Assert.Null(path.Next());
+            }
+        }
+
+        [Fact]
+        public void TileStackPopsAndRemovesOnlyTheTilesItHolds()
+        {
+            SurfaceGrid grid = new SurfaceGrid(2, 1);
+            grid.Placer.InitializeSurfaceGrid(Surfaces.Land);
+            TileStack<SurfaceTile> stack = grid.GetElementAt(new GridIndex(0, 0));
+
+            Assert.NotNull(stack.Pop());
+            Assert.Null(stack.Pop());
+            Assert.Null(stack.Get());
+            Assert.True(grid.Placer.RemoveTileAt(new GridIndex(1, 0)));
+            Assert.False(grid.Placer.RemoveTileAt(new GridIndex(1, 0)));
         }
 
         [Fact]
@@ -114,6 +146,14 @@ namespace BeachRush.Tests
             Tower tower = new Tower() { U = 2, V = 2, Range = 15000 };
             tracer.Add(tower);
             Assert.Equal(new Entity[] { first }, tower.EntitiesInRange);
+            // A range that reaches no corner still covers the unit's own cell.
+            Tower close = new Tower() { U = 3, V = 2, Range = 1000 };
+            tracer.Add(close);
+            Assert.Equal(new Entity[] { first }, close.EntitiesInRange);
+            tracer.RemoveEntity(close);
+            tower.Move(new Vector3D(7, 0, 0));
+            tower.Halt();
+            Assert.Equal(7, tower.TargetX);
 
             foreach (int u in new[] { 6, 10 })
             {

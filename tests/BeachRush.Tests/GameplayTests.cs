@@ -46,6 +46,11 @@ namespace BeachRush.Tests
             // The sea row and the crab's spawn cell are no empty spots.
             Assert.DoesNotContain(level.InitialEmptySpots, i => i.V == 4 || i.Equals(new GridIndex(4, 1)));
             Assert.Contains(new GridIndex(0, 3), level.InitialEmptySpots);
+
+            // A level header on the very first line is found too.
+            string fromHeader = levels.Substring(levels.IndexOf("LEVEL_7")).Replace("LEVEL_7", "LEVEL_7" + System.Environment.NewLine + "CHAPTER_2");
+            Assert.Equal(6, new LevelParsing().ParseLevel(7, fromHeader).Grid.Width);
+            Assert.Equal(new[] { 7 }, LevelParsing.GetLevelMetaData(fromHeader).ChapterLevels[2]);
         }
 
         [Fact]

@@ -21,6 +21,7 @@ namespace LorbeRel.Entity {
         /// enter subscribed cells.
         /// </summary>
         public override void Initialize() {
+            base.Initialize();
             this.EntitiesInRange = new EntityContainer(this);
         }
 

@@ -116,15 +116,15 @@ namespace LorbeRel.Grip {
 
         public static long CreateCenteredXFromU(int u) {
             // Centre of column u: u 3 gives 30000 plus 5000, 35000.
-            return (u * Grid.ElementXSize) + (Grid.ElementXSize >> 1);
+            return ((long)u * Grid.ElementXSize) + (Grid.ElementXSize >> 1);
         }
 
         public static long CreateCenteredYFromV(int v) {
-            return (v * Grid.ElementYSize) + (Grid.ElementYSize >> 1);
+            return ((long)v * Grid.ElementYSize) + (Grid.ElementYSize >> 1);
         }
 
         public static long CreateCenteredZFromW (int w) {
-            return (w * Grid.ElementZSize) + (Grid.ElementZSize >> 1);
+            return ((long)w * Grid.ElementZSize) + (Grid.ElementZSize >> 1);
         }
 
         public static GridPoint CreateCenteredPointFromCoordinates (int u, int v) {
@@ -144,10 +144,10 @@ namespace LorbeRel.Grip {
         /// </summary>
         public static List<GridPoint> CreateOuterGridPointsFromGridIndex (GridIndex index) {
             return new List<GridPoint> {
-                new GridPoint(index.U * Grid.ElementXSize, index.V * Grid.ElementYSize),
-                new GridPoint((index.U + 1) * Grid.ElementXSize - 1, index.V * Grid.ElementYSize),
-                new GridPoint((index.U + 1) * Grid.ElementXSize - 1, (index.V + 1) * Grid.ElementYSize -1),
-                new GridPoint(index.U * Grid.ElementXSize, (index.V + 1) * Grid.ElementYSize - 1)
+                new GridPoint((long)index.U * Grid.ElementXSize, (long)index.V * Grid.ElementYSize),
+                new GridPoint(((long)index.U + 1) * Grid.ElementXSize - 1, (long)index.V * Grid.ElementYSize),
+                new GridPoint(((long)index.U + 1) * Grid.ElementXSize - 1, ((long)index.V + 1) * Grid.ElementYSize -1),
+                new GridPoint((long)index.U * Grid.ElementXSize, ((long)index.V + 1) * Grid.ElementYSize - 1)
             };
         }
 
@@ -202,8 +202,7 @@ namespace LorbeRel.Grip {
         public virtual long Z { get; set; }
         public virtual int W {
             get {
-                // Uses the X cell size for Z.
-                return (int)Math.Floor((double)Z / Grid.ElementXSize);
+                return (int)Math.Floor((double)Z / Grid.ElementZSize);
             }
         }
 

@@ -15,11 +15,15 @@ namespace LorbeRel.Grip {
         }
 
         /// <summary>
-        /// The cell counts as in range if any of its four corners is strictly within range of the
-        /// point.
+        /// The cell counts as in range if any of its four corners, or its point nearest to the
+        /// given point, is strictly within range of the point.
         /// </summary>
         public static bool IsInRange (this GridPoint point, GridIndex index, long range) {
             var outerIndexPoints = GridPoint.CreateOuterGridPointsFromGridIndex(index);
+            // The point clamped into the cell: itself when inside, else the nearest edge point.
+            outerIndexPoints.Add(new GridPoint(
+                Math.Min(Math.Max(point.X, outerIndexPoints[0].X), outerIndexPoints[2].X),
+                Math.Min(Math.Max(point.Y, outerIndexPoints[0].Y), outerIndexPoints[2].Y)));
             foreach (GridPoint outerPoint in outerIndexPoints) {
                 if (point.IsInRange(outerPoint, range)) {
                     return true;

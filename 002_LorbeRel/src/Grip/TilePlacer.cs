@@ -98,8 +98,13 @@ namespace LorbeRel.Grip
         public bool RemoveTileAt(GridIndex index)
         {
             var stack = grid.GetElementAt(index);
-            // The topmost entry is removed from its whole footprint, not just from this index.
+            // The topmost entry is removed from its whole footprint, not just from this index. An
+            // empty top entry removes nothing.
             var tile = stack.Get();
+            if (tile == null)
+            {
+                return false;
+            }
 
             return RemoveTile(tile);
         }

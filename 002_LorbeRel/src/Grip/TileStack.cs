@@ -45,7 +45,8 @@ namespace LorbeRel.Grip
         /// </summary>
         public T Pop()
         {
-            // Trailing null slots are trimmed first. An empty or all-null stack gives null.
+            // Trailing null slots are trimmed first, and the tile's slot is then nulled. An empty
+            // or all-null stack gives null.
             if (Stack.Count == 0)
             {
                 return null;
@@ -54,7 +55,7 @@ namespace LorbeRel.Grip
             {
                 if (Stack[w] != null)
                 {
-                    return Get(w);
+                    return Get(w, true);
                 }
                 else
                 {
@@ -97,7 +98,7 @@ namespace LorbeRel.Grip
 
         public T Get(int w, bool remove = false)
         {
-            if (!(Stack.Count > w))
+            if (w < 0 || !(Stack.Count > w))
             {
                 return null;
             }

@@ -53,7 +53,11 @@ namespace LorbeRel.Path
             {
                 adjacentRoads.Remove(opp);
             }
-            // With no adjacent road the count is 0, and ElementAt(0) then throws.
+            // With no adjacent road there is no next point.
+            if (adjacentRoads.Count == 0)
+            {
+                return null;
+            }
             int ri = Rnd.Next(adjacentRoads.Count);
             var direction = adjacentRoads.Keys.ElementAt(ri);
             var road = adjacentRoads[direction];

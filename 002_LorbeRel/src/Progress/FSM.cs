@@ -151,8 +151,8 @@ namespace LorbeRel.Progress
 			if (this.CurrentState.Name != toState)
 			{
 				// Forced moves skip paying the required values. Moving to the current state does
-				// nothing.
-				Transit(this.CurrentState.GetResolvingValuesFor(toState), true);
+				// nothing; a state with no listed transition is entered with no rewards.
+				Transit(this.CurrentState.GetResolvingValuesFor(toState) ?? new ResolvingValues(toState, new RequiredValuesContainer(), new ValuesContainer()), true);
 			}		
 		}
 

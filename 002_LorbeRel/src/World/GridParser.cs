@@ -25,8 +25,10 @@ namespace LorbeRel.World
 			
 			int currentIndex = 0;
 			// The header must match exactly after trimming, for example "LEVEL_3". Otherwise the
-			// scan runs to the end and an exception is thrown.
-			GetNextLineIndex(lines, LEVEL + "_" + level, ref currentIndex, true);
+			// scan runs to the end and an exception is thrown. The search steps past its starting
+			// line, so a header on the first line is taken as it is.
+			if (!lines[0].Trim().Equals(LEVEL + "_" + level))
+				GetNextLineIndex(lines, LEVEL + "_" + level, ref currentIndex, true);
 			if (currentIndex != lines.Length)
 			{
 				return ParseGridContent(lines, ref currentIndex, createTileFunction);
