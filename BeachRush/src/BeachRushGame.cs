@@ -25,11 +25,11 @@ namespace BeachRush
                 v.Update(values);
             }
 
-            BRGameState bs = IocContainer.GetStatic<BRGameState>();
+            BRGameState gameState = IocContainer.GetStatic<BRGameState>();
 
-            if (bs.GameRunning)
+            if (gameState.GameRunning)
             {
-                bs.Update(values);
+                gameState.Update(values);
             }
             
             IocContainer.GetStatic<IPlayer>().Update(values);

@@ -177,10 +177,10 @@ namespace BeachRush
                 }
                 else if (levelLines[levelLineIndex].StartsWith("POT"))
                 {
-                    int[] params_ = new int[] { Convert.ToInt32(lineParts[1]), Convert.ToInt32(lineParts[2]),
+                    int[] potCounts = new int[] { Convert.ToInt32(lineParts[1]), Convert.ToInt32(lineParts[2]),
                             Convert.ToInt32(lineParts[3]), Convert.ToInt32(lineParts[4]) };
 
-                    level.Pot = Nexts.CreatePot(params_);
+                    level.Pot = Nexts.CreatePot(potCounts);
                 }
                 else if (levelLines[levelLineIndex].StartsWith("TUTORIALS"))
                 {
@@ -239,23 +239,23 @@ namespace BeachRush
                 {
                     string name = lineParts[1].ToLower();
 
-                    List<RequiredValuesContainer> reqFromMstpCounts = new List<RequiredValuesContainer>();
+                    List<RequiredValuesContainer> requiredPearlCounts = new List<RequiredValuesContainer>();
                     foreach (string itemCount in lineParts[3].Split(','))
                     {
-                        RequiredValuesContainer reqFromMstpCount = new RequiredValuesContainer();
-                        reqFromMstpCount.AddRequirement(BRStrings.Pearls, Value.Create(Convert.ToInt64(itemCount), Scope.Level),
+                        RequiredValuesContainer requiredPearlCount = new RequiredValuesContainer();
+                        requiredPearlCount.AddRequirement(BRStrings.Pearls, Value.Create(Convert.ToInt64(itemCount), Scope.Level),
                             RequiredExchange.None, RequiredOperator.Equals);
 
-                        reqFromMstpCounts.Add(reqFromMstpCount);
+                        requiredPearlCounts.Add(requiredPearlCount);
                     }
 
-                    List<ValuesContainer> earnedMstpAmounts = new List<ValuesContainer>();
+                    List<ValuesContainer> earnedAmounts = new List<ValuesContainer>();
                     foreach (string itemAmount in lineParts[2].Split(','))
                     {
-                        earnedMstpAmounts.Add(ValuesContainer.CreateFor(name, Value.Create(itemAmount, Scope.Level)));
+                        earnedAmounts.Add(ValuesContainer.CreateFor(name, Value.Create(itemAmount, Scope.Level)));
                     }
 
-                    Reward achievement = new Reward(name, reqFromMstpCounts, earnedMstpAmounts, 0);
+                    Reward achievement = new Reward(name, requiredPearlCounts, earnedAmounts, 0);
                     rewardSystem.AddRewardFSM(true, RequiredExchange.SumAll, achievement);
                 }
             }

@@ -74,21 +74,21 @@ namespace BeachRush
         /// </summary>
         private long GetMaxEnemyScore()
         {
-            long krilledKrabs = 0;
+            long enemyScore = 0;
             foreach (BREntity enemy in PlayedLevel.Enemies)
             {
 
                 if (enemy.isHammerable && PlayedLevel.Pot.Contains(new Hammer()))
                 {
-                    krilledKrabs += Score.crabRemovedScoreBase;
+                    enemyScore += Score.crabRemovedScoreBase;
                 }
 
                 if (enemy.isScoopable && PlayedLevel.Pot.Contains(new BlueScoop()))
                 {
-                    krilledKrabs += Score.crabRemovedScoreBase;
+                    enemyScore += Score.crabRemovedScoreBase;
                 }
             }
-            return krilledKrabs;
+            return enemyScore;
         }
     }
 }

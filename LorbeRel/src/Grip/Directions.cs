@@ -41,17 +41,17 @@ namespace LorbeRel.Grip
 
         public static List<Direction> GetDirections(long directions)
         {
-            List<Direction> retd = new List<Direction>();
+            List<Direction> result = new List<Direction>();
 
             foreach (var direction in AllDirections)
             {
                 if (directions.HasBit<long,long>(direction.BitIndexToLong()))
                 {
-                    retd.Add(direction);
+                    result.Add(direction);
                 }
             }
 
-            return retd;
+            return result;
         }
 
         public static Direction Opposite(Direction dir)
@@ -109,14 +109,14 @@ namespace LorbeRel.Grip
         public static long NormalizeMilliRads(long dir)
         {
             // 2π in milliradians, truncated to 6283.
-            long m2pk = (long)(1000 * 2 * Math.PI);
-            while (dir >= m2pk) 
+            long twoPiMilliRads = (long)(1000 * 2 * Math.PI);
+            while (dir >= twoPiMilliRads) 
             {
-                dir -= m2pk;
+                dir -= twoPiMilliRads;
             }
             while (dir < 0)
             {
-                dir += m2pk;
+                dir += twoPiMilliRads;
             }
             return dir;
         }

@@ -112,14 +112,14 @@ namespace LorbeRel.Grip
 
         private T GetUnsafe(int w, bool remove = false)
         {
-            T rett = Stack[w];
+            T element = Stack[w];
             if (remove)
             {
                 // Removal nulls the slot instead of shrinking the list, so higher levels keep
                 // their index.
                 Stack[w] = null;
             }
-            return rett;
+            return element;
         }
     }
 }

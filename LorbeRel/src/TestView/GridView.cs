@@ -12,16 +12,16 @@ namespace LorbeRel.TestView
         /// </summary>
         public static void ShowGrid(ElementGrid<TileStack<SurfaceTile>> grid, EntityTracer entities = null)
         {
-            var vmappingTopBottom = " ";
-            var vmappingBottomTop = " ";
+            var topBorder = " ";
+            var columnFooter = " ";
             for (int u = 0; u < grid.Width; u++)
             {
-                vmappingTopBottom += "=";
+                topBorder += "=";
                 // The footer shows only the last digit of each column index, so the labels repeat
                 // every ten columns.
-                vmappingBottomTop += u % 10;
+                columnFooter += u % 10;
             }
-            Console.WriteLine(vmappingTopBottom);
+            Console.WriteLine(topBorder);
             // Rows run from the highest V down so that north appears at the top of the screen.
             for (int v = grid.Height - 1; v >= 0; v--)
             {
@@ -62,7 +62,7 @@ namespace LorbeRel.TestView
                 }
                 Console.WriteLine(gridLine + "|");
             }
-            Console.WriteLine(vmappingBottomTop);
+            Console.WriteLine(columnFooter);
         }
     }
 }
