@@ -344,7 +344,7 @@ namespace BeachRush
 			bool hasTutorials = CurrentLevel.Tutorials.Count > 0 && player.Values.GetValueAmount(BRStrings.NeverShowTutorials) == 0;
 			// TutorialClosed starts at 1 when the level has no tutorials or the player turned
 			// tutorials off, so the tutorial state can be left at once.
-			Values.AddNewValue(BRStrings.TutorialClosed, Value.Create(hasTutorials ? (int)0:(int)1, Scope.SceneLifetime));
+			Values.AddNewValue(BRStrings.TutorialClosed, Value.Create(hasTutorials ? 0 : 1, Scope.SceneLifetime));
 		}
 
 		public void StartLevel(int level)
@@ -391,7 +391,7 @@ namespace BeachRush
                 timeTillFlood = this.TimeLeftTillFlood;
             }
             if (gameMachine.IsInState(BRStrings.PreFlood))
-                gameMachine.CurrentState.CurrentValues.SetValue("Time", GameTime.SecondsToTicks(this.CurrentFloodTimeSeconds));
+                gameMachine.CurrentState.CurrentValues.SetValue(BRStrings.Time, GameTime.SecondsToTicks(this.CurrentFloodTimeSeconds));
  
             this.CurrentScore.SetForceFloodBonus(timeTillFlood, CurrentFloodTimeSeconds);
 		}
@@ -458,7 +458,7 @@ namespace BeachRush
 				Flood currentFlood = new Flood ();
 				// The flood's base speed is lowered by the IncreaseDitchWidth percentage. For
 				// example, 20 gives 80 % of the speed.
-				currentFlood.Speed = (long)(currentFlood.Speed * (1m - ((decimal)base.Values.GetValueAmount(BRStrings.IncreaseDitchWidth)) / 100m));
+				currentFlood.Speed = (long)(currentFlood.Speed * (1m - base.Values.GetValueAmount(BRStrings.IncreaseDitchWidth) / 100m));
 
 				GridPoint surfacePos = GridPoint.CreateCenteredPointFromGridIndex (spawn);
 				// The spawn point is moved down from the cell centre by half of the element height
@@ -594,7 +594,7 @@ namespace BeachRush
             }
             else if (next is BlueScoop)
             {
-                Console.WriteLine(string.Format("Next is crab scoop!"));
+                Console.WriteLine("Next is crab scoop!");
             }
 
 			var result = next.TryAction (null); 
@@ -751,10 +751,9 @@ namespace BeachRush
 			var tileStack = grid.GetElementAt(entry);
 			var content = tileStack.GetTileContent();
 
-            var content1 = content as Ditch;
-            if (content1 != null)
+            var ditch = content as Ditch;
+            if (ditch != null)
             {
-                var ditch = content1;
                 // Flooded and permanent ditches can't be closed.
                 if (ditch.IsFlooded || ditch.IsPermanent)
                     return -1;
@@ -798,7 +797,7 @@ namespace BeachRush
 		{
             // This temporary ditch is only used to test placement at the index and is never
             // spawned.
-            Ditch ditch = Ditch.CreateDitch(entry, PathTypes.Crossing, 15, false);
+            Ditch ditch = Ditch.CreateDitch(entry, PathTypes.Crossing, Directions.AllDirectionsFlag, false);
 			return 
 				ditch.V < grid.Height - 1 && 
 				IsTileFree (ditch.GetPositionGridIndex ()) &&
@@ -837,7 +836,7 @@ namespace BeachRush
 			// A tile is free only when no tracked entity is on it and its grid content is not a
 			// Road.
 			bool result = entities.FindOnGrid (index).Count == 0;
-			result &= ! (grid.GetContent (index.U, index.V) as Road is Road);
+			result &= ! (grid.GetContent (index.U, index.V) is Road);
 			return result;
 		}
 		#endregion DigDitch

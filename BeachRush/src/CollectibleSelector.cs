@@ -49,8 +49,7 @@ namespace BeachRush
         }
         private static CollectibleEntity CreateCollectibleEntity(Collectible item, GridIndex gridIndex)
         {
-            CollectibleEntity e = new CollectibleEntity(item.CollectibleType, gridIndex);
-            return e;
+            return new CollectibleEntity(item.CollectibleType, gridIndex);
 
         }
 

@@ -77,7 +77,7 @@ namespace BeachRush
 
         public static PathTypes DeterminePathType(int directions)
         {
-            if (directions == 15)
+            if (directions == Directions.AllDirectionsFlag)
                 return PathTypes.Crossing;
             if (directions == 5 || directions == 10)
                 return PathTypes.Straight;

@@ -217,10 +217,8 @@ namespace BeachRush
             string[] levelLines = levelContent.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
             int lineIndex = 0;
             GridParser.GetNextLineIndex(levelLines, "REWARDSYSTEMS", ref lineIndex, false);
-            int stopLine = lineIndex;
 
-            // Scans every line after REWARDSYSTEMS to the end of the file; stopLine is not used as
-            // a bound.
+            // Scans every line after REWARDSYSTEMS to the end of the file.
             while (lineIndex < levelLines.Length - 1)
             {
                 lineIndex++;

@@ -23,7 +23,7 @@ namespace BeachRush
 
         public static NextPath CreateCrossing()
         {
-            return new NextPath() { PathType = PathTypes.Crossing, ToDirections = 15 };
+            return new NextPath() { PathType = PathTypes.Crossing, ToDirections = Directions.AllDirectionsFlag };
         }
 
         public bool CheckAction(GridIndex index)

@@ -68,7 +68,7 @@ namespace BeachRush
             // Time only counts while a flood runs; fast-forward without a flood adds nothing.
             if (scoreManipulators.IsFlood || scoreManipulators.IsFastForward)
             {
-                var time = values.GetValueAmount("Time");
+                var time = values.GetValueAmount(BRStrings.Time);
                 if (scoreManipulators.IsFlood)
                 {
                     currentFloodTime += time;
@@ -103,7 +103,7 @@ namespace BeachRush
                 if (dependencies == null)
                 {
                     dependencies = new List<string>();
-                    dependencies.Add("Time");
+                    dependencies.Add(BRStrings.Time);
                     dependencies.Add(BRStrings.CurrentFloodCount);
                 }
                 return dependencies;
@@ -117,7 +117,7 @@ namespace BeachRush
             get
             {
                 // Stored as a whole percentage: 50 gives a factor of 1.5.
-                return 1 + ((decimal)player.Values.GetValueAmount(BRStrings.IncreaseFastForwardBonusPerc) / (new decimal(100)));
+                return 1 + (player.Values.GetValueAmount(BRStrings.IncreaseFastForwardBonusPerc) / 100m);
             }
         }
 
@@ -125,7 +125,7 @@ namespace BeachRush
         {
             get
             {
-                return 1 + ((decimal)player.Values.GetValueAmount(BRStrings.IncreaseCrossingBonusPerc) / (new decimal(100)));
+                return 1 + (player.Values.GetValueAmount(BRStrings.IncreaseCrossingBonusPerc) / 100m);
             }
         }
 

@@ -116,7 +116,7 @@ namespace LorbeRel.Grip
         /// <param name="v">V of index</param>
         /// <param name="directionFlags">The allowed directions. All if not given.</param>
         /// <returns></returns>
-        public Dictionary<Directions.Direction, T> GetAdjacentElements(int u, int v, long directionFlags = 15)
+        public Dictionary<Directions.Direction, T> GetAdjacentElements(int u, int v, long directionFlags = Directions.AllDirectionsFlag)
         {
             var ret = new Dictionary<Directions.Direction, T>();
 
